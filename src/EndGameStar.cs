@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class EndGameStar : MonoBehaviour 
+{
+    public UISprite star;
+    public UISprite bg;
+
+	void Start () 
+    {
+        star = SuckLess.Get<UISprite>(gameObject, "Star");
+        bg = SuckLess.Get<UISprite>(gameObject, "BG");
+        star.alpha = 0f;
+   	}
+
+    public void Invisible()
+    {
+        star.alpha = 0f;
+    }
+    public void MakeAppear(int dt)
+    {
+        star.alpha = 0f;
+        // Staggers stars by about 0.67 s after 2.5 s: star 0 at 2.5 s, star 1 at 3.17 s, star 2 at
+        // 3.83 s.
+        float delay = 2.5f + dt * 2f / 3f;
+        SuckLess.DoAfter(this, delay, () =>
+        {
+            // dt also picks the sound, so Sounds.I.Stars needs at least three entries.
+            Extend_AudioSource.P(Sounds.I.Stars[dt]);
+            SuckLess.Add<AlphaAppear>(star.gameObject);
+        });
+    }
+
+}
