@@ -73,10 +73,6 @@ public class D
         if (id==1 && Screen.width < 1000)
             return;
 
-        // Id 1 is never shown, whatever the screen width.
-        if (id==1)
-            return;
-
         // Players who have paid once, or a missing store object, get no ads.
         if (MyInApp.I == null || MyInApp.I.payed_once.v)
             return;

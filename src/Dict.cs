@@ -194,8 +194,8 @@ public class Dict {
   }
 
   public List<string> RandomWord () {
-    // Random.Range on int excludes its upper bound, so the range is 0 to Count()-2.
-    int selection = UnityEngine.Random.Range(0, Count() - 1);
+    // Random.Range on int excludes its upper bound, so the range is 0 to Count()-1.
+    int selection = UnityEngine.Random.Range(0, Count());
     int size = heads.Length;
     if (size == 0) return new List<string>();
     // Index 0 stands for the word ending at this node.
@@ -226,7 +226,7 @@ public class Dict {
 
   public List<string> RandomSmallWord () {
     int small_count = SmallCount();
-    int selection = UnityEngine.Random.Range(0, small_count - 1);
+    int selection = UnityEngine.Random.Range(0, small_count);
 
     int size = heads.Length;
     // A node that only ends a small word returns the empty suffix.
@@ -247,7 +247,7 @@ public class Dict {
   }
 
   public List<string> RandomBigWord () {
-    int selection = UnityEngine.Random.Range(0, BigCount() - 1);
+    int selection = UnityEngine.Random.Range(0, BigCount());
     int size = heads.Length;
     if (size == 0) return new List<string>();
     // Only nodes past the small depth count as big-word ends.

@@ -162,8 +162,8 @@ public class EndGame : MonoBehaviour
 		words_in_a_row.text = ""+m.current_completed_words;
 		stars_in_a_row.text = ""+m.current_completed_stars;
 
-		words_record.text = ""+m.accumulated_words;
-		stars_record.text = ""+m.accumulated_stars;
+		words_record.text = ""+m.accumulated_words.v;
+		stars_record.text = ""+m.accumulated_stars.v;
 		int gifts = dt;
         // Coins equal difficulty plus one per star, e.g. 3 stars at difficulty 1 gives 6.
         h.money.Add((Loader.difficulty+1) * gifts);

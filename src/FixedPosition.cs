@@ -5,8 +5,13 @@ public class FixedPosition : MonoBehaviour
     Vector3 me;
 
     /// <summary>
-    /// Init must run before the first Update, or the object is pinned to the zero vector.
+    /// Takes the object's position when it starts.
     /// </summary>
+    void Start()
+    {
+        Init();
+    }
+
     public void Init()
     {
         me = gameObject.transform.position;

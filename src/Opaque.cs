@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Opaque : MonoBehaviour {
 
-	void OnStart () {
+	void Start () {
 		var bg = SuckLess.RecChild (gameObject, "BG Popup");
 		bg.transform.localScale = new Vector3 (Screen.width, Screen.height, 1);
 	}

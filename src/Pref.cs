@@ -179,3 +179,33 @@ public class Persistant_int : Persistant<int> {
 	
 
 }
+
+public class Persistant_bool : Persistant<bool> {
+
+	public Persistant_bool(string n, bool t) : base(n, t) {
+	}
+
+	public override void Load () {
+		t = PlayerPrefs.GetInt (name, t ? 1 : 0) != 0;
+	}
+
+	public override void Save () {
+		PlayerPrefs.SetInt (name, t ? 1 : 0);
+		MyCloud.I.Send ();
+	}
+}
+
+public class Persistant_string : Persistant<string> {
+
+	public Persistant_string(string n, string t) : base(n, t) {
+	}
+
+	public override void Load () {
+		t = PlayerPrefs.GetString (name, t);
+	}
+
+	public override void Save () {
+		PlayerPrefs.SetString (name, t);
+		MyCloud.I.Send ();
+	}
+}

@@ -86,8 +86,9 @@ public class TextManager : MonoBehaviour
 	{
         // English is loaded first, but each load clears the table, so only the system language's
         // keys remain when its file exists; if not, the English table stays.
-        LoadLanguage("en");
+        LoadLanguage("string-en");
         string langFound = FindLanguage();
+        real_lang = langFound;
 		SetLanguage (langFound) ;
 	}
 
