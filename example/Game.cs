@@ -204,6 +204,8 @@ public static class Game
         EngineLoop.Run((texts.langs.Length + 1) * EngineLoop.step);
         for (int i = 0; i < texts.langs.Length; i++)
             sb.Append("\ntexts " + texts.langs[i] + ": " + texts.tests[i].ToString("0", System.Globalization.CultureInfo.InvariantCulture) + "%");
+        // The checks leave the last language that they load: back to English, then the one before.
+        TextManager.LoadLanguage("string-en");
         TextManager.Instance.SetLanguage(lang);
         return sb.ToString();
     }
