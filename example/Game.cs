@@ -141,8 +141,9 @@ public static class Game
         bool outside = parts[1] == "out";
         int slot = outside ? -1 : int.TryParse(parts[1], out int s) ? s : -2;
         if (slot < -1 || (dz != null && slot >= dz.targets.Length)) return "no slot: " + parts[1];
-        // A letter that already stands where it is asked to go is taken last.
-        var letter = letters.Where(l => l.letter == parts[0]).OrderBy(l => l.index == slot ? 1 : 0).FirstOrDefault();
+        // A letter that already stands in a right slot is taken last, and last of all one in that slot.
+        var letter = letters.Where(l => l.letter == parts[0])
+            .OrderBy(l => l.index == slot ? 2 : l.index >= 0 && dz.GoodIndex(l.index) ? 1 : 0).FirstOrDefault();
         if (letter == null) return "no input: " + parts[0];
 
         var go = letter.gameObject;
