@@ -139,7 +139,6 @@ namespace UnityEngine
         {
             return values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : d;
         }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void SetInt(string key, int v) { Set(key, v); }
         public static void SetString(string key, string v) { Set(key, v); }
         static void Set(string key, object v)
