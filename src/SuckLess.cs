@@ -19,7 +19,7 @@ public static class SuckLess {
   }
 
   public static T Get<T> (GameObject go) where T : Component {
-    return go.GetComponent<T>();
+    return FindFirst<T>(go);
   }
 
   public static T Get<T> (GameObject go, string name) where T : Component {

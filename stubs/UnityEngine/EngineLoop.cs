@@ -99,7 +99,8 @@ namespace UnityEngine
             var live = SceneObjects().Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled).ToList();
             foreach (var b in live) Awake(b);
-            // Start once for each component before its first Update.
+            // Start once for each component before its first Update; the components that were on when
+            // the frame began all get it, as when a scene loads, even if one of them turns another off.
             foreach (var b in live)
                 if (!b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
             foreach (var b in live)
