@@ -202,9 +202,9 @@ public class JobTests
     }
 
     [Theory]
-    [InlineData("fr_FR.UTF-8", "Jouer")]
-    [InlineData("sv_SE.UTF-8", "Play")]
-    public void TextsOfTheSystemLanguageWithEnglishBehind(string lang, string play)
+    [InlineData("fr_FR.UTF-8", "Jouer", "fr")]
+    [InlineData("sv_SE.UTF-8", "Play", "en")]
+    public void TextsOfTheSystemLanguageWithEnglishBehind(string lang, string play, string words)
     {
         string old = Environment.GetEnvironmentVariable("LANG");
         Environment.SetEnvironmentVariable("LANG", lang);
@@ -212,6 +212,7 @@ public class JobTests
         {
             Play.Start();
             Assert.Equal(play, SuckLess.Get<UILabel>(SuckLess.Get(Game.main, "Play"), "Caption").text);
+            Assert.Equal(words, Pref.I.lang.v);
         }
         finally { Environment.SetEnvironmentVariable("LANG", old); }
     }
