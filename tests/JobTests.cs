@@ -206,15 +206,9 @@ public class JobTests
     [InlineData("sv_SE.UTF-8", "Play", "en")]
     public void TextsOfTheSystemLanguageWithEnglishBehind(string lang, string play, string words)
     {
-        string old = Environment.GetEnvironmentVariable("LANG");
-        Environment.SetEnvironmentVariable("LANG", lang);
-        try
-        {
-            Play.Start();
-            Assert.Equal(play, SuckLess.Get<UILabel>(SuckLess.Get(Game.main, "Play"), "Caption").text);
-            Assert.Equal(words, Pref.I.lang.v);
-        }
-        finally { Environment.SetEnvironmentVariable("LANG", old); }
+        Play.Start(lang: lang);
+        Assert.Equal(play, SuckLess.Get<UILabel>(SuckLess.Get(Game.main, "Play"), "Caption").text);
+        Assert.Equal(words, Pref.I.lang.v);
     }
 
     [Fact]

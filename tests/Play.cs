@@ -12,8 +12,9 @@ static class Play
     public static string data;
 
     /// <summary>A new start; a new data folder unless one is given (a restart keeps the player's files).</summary>
-    public static void Start(string keep = null, int seed = 7)
+    public static void Start(string keep = null, int seed = 7, string lang = "en_US.UTF-8")
     {
+        Environment.SetEnvironmentVariable("LANG", lang);
         data = keep ?? Path.Combine(Path.GetTempPath(), "word-game-test-" + Guid.NewGuid());
         UnityEngine.Random.InitState(seed);
         Debug.output = TextWriter.Null;
