@@ -53,7 +53,6 @@ public class PluginScript : MonoBehaviour
     public bool pubShown;
     public int pubId = -1;
     public readonly Dictionary<Leaderboard, int> scores = new Dictionary<Leaderboard, int>();
-    public readonly List<string> tracked = new List<string>();
     byte[] cloudBytes;
     bool payNext;
 
@@ -79,7 +78,7 @@ public class PluginScript : MonoBehaviour
     static void Show(string what) { Debug.Log("[plugin] " + what); }
 
     public bool isGameCenterAvailable() { return false; }
-    public void track(string s) { tracked.Add(s); }
+    public void track(string s) { }
     public void share(string msg, string subject, string title) { Show("share: " + msg); }
     public void showWeb(string title, string url) { Show("web page " + title + ": " + url); }
     public void showFacebook(string page) { Show("Facebook page " + page); }

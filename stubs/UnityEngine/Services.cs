@@ -162,12 +162,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No physics runs here: a body only keeps its settings and the last force applied.</summary>
+    /// <summary>No physics runs here: a body only keeps its settings.</summary>
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public Vector3 force;
-        public void AddForce(Vector3 f) { force = f; }
+        public void AddForce(Vector3 f) { }
     }
 
     public class Collider : Component
