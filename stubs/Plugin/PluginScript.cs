@@ -1,4 +1,4 @@
-// Stand-in for the vendor plugin (not the vendor's code): ads, analytics, share, web pages, more
+// Stand-in for the vendor plugin (not the vendor's code): ads, analytics (the game logs its own events), share, web pages, more
 // games, Facebook, leaderboards, achievements and sign-in only log what they would show and keep what
 // a test reads. The store answers every purchase unpaid, unless a test's own call says otherwise.
 // The cloud keeps the saved bytes in a file and hands them back a while after initCloud.
