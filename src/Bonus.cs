@@ -141,5 +141,6 @@ public class Bonus : MonoBehaviour
         // Merging takes the larger of the local and cloud counts, so spent bonuses can come back
         // after a sync but a count is never lowered.
         quantity.v = System.Math.Max(quantity.v, s.ReadInt32());
+        UpdateSprites();
     }
 }

@@ -241,6 +241,32 @@ public class JobTests
         Play.Do("wait 4");
         Assert.Equal(3, Stats.Normal().accumulated_stars.v);
         Assert.Equal(1, Stats.Normal().accumulated_words.v);
+        Assert.Equal("13", SuckLess.Get<UILabel>(HudBonus("Shop").gameObject, "Label").text);
+    }
+
+    [Theory]
+    [InlineData("More Games", "[plugin] ad")]
+    [InlineData("Share", "[plugin] share: ")]
+    [InlineData("Facebook", "[plugin] Facebook page ")]
+    [InlineData("Leaderboard", "[plugin] leaderboards")]
+    [InlineData("Achievements", "[plugin] achievements")]
+    [InlineData("Google Play", "[plugin] sign-in")]
+    public void HomeButtonsReachThePlugin(string button, string shown)
+    {
+        Play.Start();
+        var log = new StringWriter();
+        Debug.output = log;
+        Assert.Equal("clicked " + button, Play.Do("click " + button));
+        Assert.Contains(shown, log.ToString());
+    }
+
+    [Fact]
+    public void ButtonsHaveAnalyticsAndAClickRecordsItsEvent()
+    {
+        Play.Start();
+        Assert.Contains("Test_Tracker.Buttons_Have_Analytics: pass", Play.Do("test").Split('\n'));
+        Play.Do("click Share");
+        Assert.Equal("Home/Share", D.analytics_msg);
     }
 
     [Fact]
