@@ -292,7 +292,7 @@ public class DropZone : MonoBehaviour
 		if (!l.drag.isDragged) { D.Log("NOT DRAGGED"); return; }
 		if (l.index < 0) { D.Log("NO INDEX"); return; }
 		if (letters[l.index] != go) { D.Log("not the gameobjet you are looking for"); }
-		letters[l.index] = null;
+		else letters[l.index] = null;
 		l.index = -1;
 		go.GetComponent<Rigidbody>().isKinematic = false;
 		

@@ -54,7 +54,7 @@ public class Loader : MonoBehaviour {
 		var sr = new StringReader (asset.text);
 		var r = new List<string[]> ();
 		var dict = new Dict ();
-		var fout = new FileStream("Assets/Resources/allcaps/" + name + ".txt", FileMode.OpenOrCreate);
+		var fout = new FileStream("Assets/Resources/allcaps/" + name + ".txt", FileMode.Create);
 		var sw = new StreamWriter (fout);
 		while(true) {
 			var line = sr.ReadLine();
@@ -115,7 +115,7 @@ public class Loader : MonoBehaviour {
 	}
 
 	static public void Save(string filename, Dict obj) {
-		Stream stream = new FileStream (filename, FileMode.OpenOrCreate);
+		Stream stream = new FileStream (filename, FileMode.Create);
 		obj.Export (stream);
 		stream.Close ();
 	}

@@ -63,7 +63,7 @@ public class Pref {
 			get {
 				if (total_win.v == 0)
 					return "0%";
-				var r = 100f * total_words.v / total_win.v;
+				var r = 100f * total_win.v / total_words.v;
 				var r2 = (int)Mathf.Ceil (r);
 				return r2 + "%";
 			}

@@ -96,10 +96,9 @@ public class Test_Tracker : MonoBehaviour
                         Debug.Log(scene.name + " is ok!"); // okay
                         success = true;
                     }
-                    catch (System.Reflection.TargetInvocationException e) // okay (encapsulated)
+                    // Invoke wraps the thrown exception, so the inner type is checked.
+                    catch (System.Reflection.TargetInvocationException e) when (e.InnerException.GetType() == typeof(AnalyticsTest)) // okay (encapsulated)
                     {
-                        // Invoke wraps the thrown exception, so the inner type is checked.
-                        if (e.InnerException.GetType() != typeof(AnalyticsTest)) throw e;
                         Debug.Log(scene.name + " is ok!");
                         success = true;
                     }
@@ -110,6 +109,7 @@ public class Test_Tracker : MonoBehaviour
 
                     // Tracking must record a message as well as throw.
                     success = success && D.analytics_msg != null;     
+                    if (success) break;
                 }
                 // nothing found
                 if (!success || D.analytics_msg == null)

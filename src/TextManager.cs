@@ -215,6 +215,9 @@ public class TextManager : MonoBehaviour
                 id = null;
             }
         }
+        // The last entry has no blank line after it when the file ends on its msgstr.
+        if (id != null && str != null)
+            textTable.Add(id, str);
         reader.Close();
         return true;
     }

@@ -46,8 +46,8 @@ public class TranslationCCText : MonoBehaviour {
             if (translateMe && GetComponent<UILabel>() != null)
             {
                 string oldText = GetComponent<UILabel>().text;
-                // The label's text is used as the key; with no translation the label becomes null.
-                GetComponent<UILabel>().text = TextManager.GetText(oldText);
+                // The label's text is used as the key; with no translation the label keeps it.
+                GetComponent<UILabel>().text = TextManager.GetText(oldText) ?? oldText;
             }
 		}
 	}

@@ -138,7 +138,8 @@ public class RuleTests
             "msgid \"multi\"", "msgstr \"one", " two\"", "",
             "msgid \"quote\"", "msgstr \"say \\\"", "hi\\\" now\"", "",
             "msgid \"empty\"", "msgstr \"\"", "",
-            "msgid \"two\\nlines\"", "msgstr \"a\\nb\"", "", ""));
+            "msgid \"two\\nlines\"", "msgstr \"a\\nb\"", "",
+            "msgid \"last\"", "msgstr \"end\""));
         string root = Resources.root;
         try
         {
@@ -151,6 +152,10 @@ public class RuleTests
         Assert.Equal("a\nb", TextManager.GetText("two\nlines"));
         Assert.Null(TextManager.GetText("empty"));
         Assert.Null(TextManager.GetText("continue"));   // English's, gone with the new load
+        Assert.Equal("end", TextManager.GetText("last"));    // no blank line after it
+        var play = SuckLess.Get(SuckLess.Get(Game.main, "Play"), "Caption");
+        play.GetComponent<TranslationCCText>().init();
+        Assert.Equal("Play", play.GetComponent<UILabel>().text);   // untranslated text is kept
     }
 
     static void Persists<T>(Func<string, T, Persistant<T>> make, T d, T a, T b)
@@ -174,6 +179,17 @@ public class RuleTests
         Assert.Equal(b, make(name, a).v);
         Play.Start(Play.data);
         Assert.Equal(b, make(name, a).v);
+    }
+
+    [Fact]
+    public void SuccessPercentIsWinsOverWordsPlayed()
+    {
+        Play.Start();
+        var d = new Pref.Difficulty("rule test");
+        Assert.Equal("0%", d.SuccessPercent);
+        d.total_words.v = 4;
+        d.total_win.v = 1;
+        Assert.Equal("25%", d.SuccessPercent);
     }
 
     [Theory]
