@@ -116,7 +116,6 @@ public class Automata : MonoBehaviour {
     }
 
     bool was_active = false;
-    int i = 0;
 
     foreach (GameObject scene in scenes) {
       if (scene != null) {
@@ -133,14 +132,10 @@ public class Automata : MonoBehaviour {
           // Input is cut at once, while the camera only goes off after the leave tween ends.
           SuckLess.FindFirst<UICamera>(scene).eventReceiverMask = 0;
           scene.SendMessage("OnLeave");
-          // Copied to a local so each closure keeps its own scene rather than the loop variable.
-          GameObject stupid = scene;
           SuckLess.Add<AfterTween>(scene).run = () => {
-            SuckLess.FindWith<UICamera>(stupid).active = false; };
+            SuckLess.FindWith<UICamera>(scene).active = false; };
         }
       }
-
-      i++;
     }
 
     Camera camera = SuckLess.FindFirst<Camera>(current);
@@ -237,7 +232,7 @@ public class Automata : MonoBehaviour {
       scenes[0] = null;
     }
 
-    GameObject new_ingame = GameObject.Instantiate(prefab_ingame) as GameObject;
+    GameObject new_ingame = GameObject.Instantiate(prefab_ingame);
     Set(0, new_ingame);
     new_ingame.name = "InGame";
     new_ingame.transform.parent = gameObject.transform;

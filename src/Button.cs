@@ -38,7 +38,7 @@ public class Button : MonoBehaviour {
 
       // The shadow is a copy of the label, placed under it by depth and offset by 4 units below
       // and left.
-      GameObject l_shadow = Instantiate(lbl.gameObject) as GameObject;
+      GameObject l_shadow = Instantiate(lbl.gameObject);
       l_shadow.transform.parent = lbl.transform.parent;
       l_shadow.name = "Label Shadow";
       lbl_shadow = SuckLess.Get<UILabel>(l_shadow);
@@ -123,9 +123,7 @@ public class Button : MonoBehaviour {
     // Divides by the button's own scale, since the label scale is local to it.
     Vector3 inv = SuckLess.Inv(transform.localScale);
 
-    float sx = t.x;
-    float sy = t.y;
-    Vector3 new_scale = Vector3.Scale(inv, new Vector3(sx, sy, lbl.transform.localScale.z));
+    Vector3 new_scale = Vector3.Scale(inv, new Vector3(t.x, t.y, lbl.transform.localScale.z));
     lbl.transform.localScale = new_scale;
   }
 

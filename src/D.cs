@@ -24,8 +24,7 @@ public class D
 
     public static void ResetForTest()
     {
-        int i = int.MinValue;
-        facebook_tick = analytics_tick = moregames_tick = share_tick = i;
+        facebook_tick = analytics_tick = moregames_tick = share_tick = int.MinValue;
         analytics_msg = null;
         share_msg = null;
     }

@@ -7,7 +7,7 @@ public class Difficulty : MonoBehaviour
 		// Rounds up so any nonzero rate shows at least 1%, e.g. 0.004 gives 0.4, ceiled to 1%;
 		// clamping keeps the result within 0% to 100%.
 		int i = (int)Mathf.Ceil(Mathf.Clamp(100f * f, 0f, 100f));
-		return (string)(i+"%");
+		return i+"%";
 	}
 
 	void Start() 

@@ -119,13 +119,12 @@ public class Drag : MonoBehaviour
 		GameObject go = gameObject;
 		Vector3 to = dropzone.GetComponent<DropZone>().CenterOf(go, letter.index);
 		Vector3 fromP = go.transform.localPosition;
-		Vector3 toP = to;
 		Quaternion fromS = go.transform.localRotation;
 		SimpleTween s = SuckLess.Add<SimpleTween>(go);
 		s.length = 0.3f;
 		s.run = (float dt) =>
 		{
-			go.transform.localPosition = Vector3.Lerp (fromP, toP,  dt);
+			go.transform.localPosition = Vector3.Lerp (fromP, to,  dt);
 			go.transform.localRotation = Quaternion.Lerp (fromS, Quaternion.identity, dt);
 		};
 		s.Init ();

@@ -35,7 +35,7 @@ public class DropZone : MonoBehaviour
 		grid.cellWidth = grid.cellHeight = factor+10f; // 10 = spacing between targets
 		for (int i=0; i<size; i++)
 		{
-			GameObject t = (GameObject)Object.Instantiate(prefab_target);
+			GameObject t = Object.Instantiate(prefab_target);
 			SuckLess.WithParent (t, gameObject);
 			t.name = "Target "+i;
 			t.transform.localScale = new Vector3(factor, 128f*factor/114f, 100);

@@ -19,10 +19,9 @@ public class Language : MonoBehaviour {
 		};
 		SuckLess.Get (gameObject, "Close").OnClick ().run = OnBack;
 		foreach (var lang in langs) {
-			var lang2 = lang;
 			SuckLess.Get (gameObject, lang).OnClick ().run = () => {
-				D.track ("Language/" + lang2);
-				Pref.I.lang.v = lang2;
+				D.track ("Language/" + lang);
+				Pref.I.lang.v = lang;
 				Automata.SetStage ("Home");
 			};
 		}
@@ -40,7 +39,7 @@ public class Language : MonoBehaviour {
 		
 		foreach (var l in langs) {
 			var g = SuckLess.Get (gameObject, l);
-			var a = l == lang ? 1 : 50f / 100f;
+			var a = l == lang ? 1 : 0.5f;
 			SetAlpha (g, a);
 		}
 	}

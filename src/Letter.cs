@@ -42,24 +42,23 @@ public class Letter : MonoBehaviour {
 
 	static public Letter Create(GameObject container, GameObject grid, GameObject dropzone, string c) {
 		if (prefab == null) {
-			var pref = "Letter";
-			prefab = (GameObject)Resources.Load (pref, typeof(GameObject));
+			prefab = (GameObject)Resources.Load ("Letter", typeof(GameObject));
 		}
-		var s = Object.Instantiate<GameObject> (prefab);
-		SuckLess.WithParent (s as GameObject, container);
-		(s as GameObject).transform.parent = container.transform;
-		(s as GameObject).transform.localPosition = shuffledPoint ();
-		var ownSize = SuckLess.Size (s as GameObject, false);
-		SuckLess.WithScale ((s as GameObject).transform, (Vector2)(big_size * SuckLess.Inv (ownSize)));
-		((GameObject)s).name = "Letter " + c;
-		var let = SuckLess.Add<Letter> (s as GameObject).Init (c);
-		(s as GameObject).GetComponentInChildren<UILabel> ().text = c;
-		var d = (s as GameObject).GetComponent<Drag> ();
+		var go = Object.Instantiate<GameObject> (prefab);
+		SuckLess.WithParent (go, container);
+		go.transform.parent = container.transform;
+		go.transform.localPosition = shuffledPoint ();
+		var ownSize = SuckLess.Size (go, false);
+		SuckLess.WithScale (go.transform, (Vector2)(big_size * SuckLess.Inv (ownSize)));
+		go.name = "Letter " + c;
+		var let = SuckLess.Add<Letter> (go).Init (c);
+		go.GetComponentInChildren<UILabel> ().text = c;
+		var d = go.GetComponent<Drag> ();
 		d.letter = let;
 		d.grid = grid;
 		d.dropzone = dropzone;
-		SuckLess.Child (s as GameObject, "Halo").active = false;
-		SuckLess.Get<UISprite> (s as GameObject, "BackgroundChange")
+		SuckLess.Child (go, "Halo").active = false;
+		SuckLess.Get<UISprite> (go, "BackgroundChange")
 				.gameObject.active = false;
 
 		return let;

@@ -37,7 +37,6 @@ public class Loader : MonoBehaviour {
 	}
 
 	static private void MakeAll() {
-		var t1 = Time.time;
 		CreateBinary ("ru");
 	}
 
@@ -61,8 +60,7 @@ public class Loader : MonoBehaviour {
 			if (line == null)
 				break;
 			line = line.ToUpper();
-			var normC = NormalizationForm.FormC;
-			line = line.Normalize(normC);
+			line = line.Normalize(NormalizationForm.FormC);
 			string [] words = line.Split('|');
 			if (words.Length < 4 || words.Length > 10)
 				continue;
@@ -96,11 +94,11 @@ public class Loader : MonoBehaviour {
 		do {
 			if (res != null && c > 20)
 				break;
-			if (difficulty == 0) {
+			if (difficulty == EASY) {
 				w = words.RandomSmallWord();
 				if (w.Count < 4 || w.Count > Dict.small)
 					continue;
-			} else if (difficulty == 1) {
+			} else if (difficulty == HARD) {
 				w = words.RandomBigWord();
 				if (w.Count <= Dict.small)
 					continue;

@@ -13,7 +13,7 @@ public class Opaque : MonoBehaviour {
 		var tween = SuckLess.Add<TweenV3> (gameObject);
 		tween.length = 0.6f;
 		tween.run = dt => {
-			dt = (1 - (dt));
+			dt = 1 - dt;
 			p.alpha = dt * 0.5f;
 		};
 		tween.Init ();
@@ -24,8 +24,7 @@ public class Opaque : MonoBehaviour {
 		var tween = SuckLess.Add<SimpleTween> (gameObject);
 		tween.length = 0.6f;
 		tween.run = dt => {
-			var p_ = dt * 0.5f;
-			p.alpha = p_;
+			p.alpha = dt * 0.5f;
 		};
 
 	}

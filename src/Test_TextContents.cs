@@ -124,7 +124,6 @@ public class Test_TextContents : MonoBehaviour
     string ShowBytes(string v)
     {
         var bytes = Encoding.UTF8.GetBytes(v);
-        string res = string.Join(",", SuckLess.Map(bytes, (byte a) =>  ""+a));
-        return res;
+        return string.Join(",", SuckLess.Map(bytes, (byte a) =>  ""+a));
     }
 }

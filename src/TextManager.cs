@@ -239,8 +239,7 @@ public class TextManager : MonoBehaviour
             // An empty translation gives null, the same as a missing key.
             if (str.Length > 0)
             {
-                string res = str.Replace("\\n", "\n");
-                return res;
+                return str.Replace("\\n", "\n");
             }
         }
 		
