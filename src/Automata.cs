@@ -119,10 +119,10 @@ public class Automata : MonoBehaviour {
 
     foreach (GameObject scene in scenes) {
       if (scene != null) {
-        bool x = (scene.name == name);
+        bool is_target = (scene.name == name);
         GameObject camera_go = SuckLess.FindWith<Camera>(scene);
 
-        if (x) {
+        if (is_target) {
           current = scene;
           // Remembered so a scene whose camera was already on gets no second OnEnter.
           was_active = camera_go.active;

@@ -8,10 +8,10 @@ public class Blink: MonoBehaviour{
   public bool loop;
   public bool final_state = false;
   public Timer timer;
-  UISprite x;
+  UISprite sprite;
 
   void Start () {
-    x = SuckLess.Get<UISprite>(gameObject);
+    sprite = SuckLess.Get<UISprite>(gameObject);
     if (timer == null) timer = new Timer(false);
   }
 
@@ -30,11 +30,11 @@ public class Blink: MonoBehaviour{
 
     // A non-looping blink stops after steps half-cycles, sets its final alpha and removes itself.
     if (!loop && v > steps) {
-      x.alpha = final_state ? max_alpha : min_alpha;
+      sprite.alpha = final_state ? max_alpha : min_alpha;
       Destroy(this);
       return;
     }
 
-    x.alpha = min_alpha + (max_alpha-min_alpha) * 0.5f * (1 + Mathf.Cos(Mathf.PI * v));
+    sprite.alpha = min_alpha + (max_alpha-min_alpha) * 0.5f * (1 + Mathf.Cos(Mathf.PI * v));
   }
 }

@@ -89,11 +89,11 @@ public class Bonus : MonoBehaviour
         lbl.text = "" + n;
         
         // Any count below one shows the empty sprites and colour.
-        bool e = (n > 0);
+        bool available = (n > 0);
 
-        bg.spriteName = e ? bg_off : bg_empty;
-        bg_lbl.spriteName = e ? bg_lbl_off : bg_lbl_empty;
-        lbl.color = e ? color_off : color_empty;
+        bg.spriteName = available ? bg_off : bg_empty;
+        bg_lbl.spriteName = available ? bg_lbl_off : bg_lbl_empty;
+        lbl.color = available ? color_off : color_empty;
     }
 
     void Update()

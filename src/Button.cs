@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Button : MonoBehaviour {
-  const string x = "Label";
+  const string label_name = "Label";
   public bool debug;
 
   UILabel lbl, lbl_shadow;
@@ -26,7 +26,7 @@ public class Button : MonoBehaviour {
   /// Assumes a child named Label; without it the button gets no label or shadow.
   /// </summary>
   void Start () {
-    lbl = SuckLess.Get<UILabel>(gameObject, x);
+    lbl = SuckLess.Get<UILabel>(gameObject, label_name);
     collider = SuckLess.Get<BoxCollider>(gameObject);
 
     if (lbl != null) {
@@ -86,7 +86,7 @@ public class Button : MonoBehaviour {
   /// Rescales the label to fill the collider minus margins, only when the text changes.
   /// </summary>
   void FindTextSize () {
-    UILabel lbl = SuckLess.Get<UILabel>(gameObject, x);
+    UILabel lbl = SuckLess.Get<UILabel>(gameObject, label_name);
     if (lbl == null) return;
     if (prev_txt == lbl.text) return;
     prev_txt = lbl.text;

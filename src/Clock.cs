@@ -58,8 +58,8 @@ public class Clock : MonoBehaviour {
 
     float elapsed = timer.Elapsed();
     remaining = maximum - elapsed;
-    bool x = remaining < 0;
-    if (x) remaining = 0;
+    bool time_up = remaining < 0;
+    if (time_up) remaining = 0;
 
     // The +1 shifts marks one second early; with 5 marks and maximum 60, mark 1 blinks at 14 s.
     int step = Mathf.FloorToInt((elapsed+1)*(steps.Length-1) / maximum);
@@ -100,7 +100,7 @@ public class Clock : MonoBehaviour {
         stars.SetState(i, v < (i+1) / 4f);
     }
 
-    if (x && !timeover) {
+    if (time_up && !timeover) {
       timeover = true;
       timer.Pause();
       D.Log("Clock TimeOver: " + gameObject);

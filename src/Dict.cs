@@ -47,15 +47,15 @@ public class Dict {
   }
 
   public void Insert (string[] word) {
-    Dict x = this;
+    Dict node = this;
     foreach (string str in word) {
-      int verif = x.Add(str);
-      Dict y = x.tails[verif];
+      int index = node.Add(str);
+      Dict next = node.tails[index];
       // Add leaves a null tail for a new head, filled in here.
-      if (y == null) y = x.tails[verif] = new Dict();
-      x = y;
+      if (next == null) next = node.tails[index] = new Dict();
+      node = next;
     }
-    x.eow = true;
+    node.eow = true;
   }
 
   public int FindIndex (string c) {
@@ -95,19 +95,19 @@ public class Dict {
   public void Export (System.IO.Stream s) {
     // Stored inverted: 0 means end of word.
     s.WriteByte((byte) (eow ? 0 : 1));
-    int old_size = heads.Length;
+    int size = heads.Length;
     // Layout is preorder: flag, count, each head as length then UTF-8 bytes, then children. Counts
     // and lengths over 255 wrap in the byte cast.
-    s.WriteByte((byte) old_size);
+    s.WriteByte((byte) size);
 
     UTF8Encoding e = new UTF8Encoding();
 
-    for (int i = 0; i < old_size; i++) {
+    for (int i = 0; i < size; i++) {
       byte[] a = e.GetBytes(heads[i]);
       s.WriteByte((byte)a.Length);
       foreach (byte b in a) s.WriteByte(b);
     }
-    for (int i = 0; i < old_size; i++) {
+    for (int i = 0; i < size; i++) {
       tails[i].Export(s);
     }
   }
@@ -131,9 +131,9 @@ public class Dict {
     d.tails = new Dict[size];
 
     for (int i = 0; i < size; i++) {
-      int some_size = s.ReadByte();
-      byte[] b = new byte[some_size];
-      for (int k = 0; k < some_size; k++) {
+      int length = s.ReadByte();
+      byte[] b = new byte[length];
+      for (int k = 0; k < length; k++) {
         b[k] = (byte)s.ReadByte();
       }
       d.heads[i] = System.Text.Encoding.UTF8.GetString(b);
@@ -146,13 +146,13 @@ public class Dict {
 
   public bool Equals (Dict that) {
     if (eow != that.eow) return false;
-    int new_size = heads.Length;
-    if (new_size != that.heads.Length) return false;
+    int size = heads.Length;
+    if (size != that.heads.Length) return false;
 
-    for (int i = 0; i < new_size; i++) {
+    for (int i = 0; i < size; i++) {
       if (heads[i] != that.heads[i]) return false;
     }
-    for (int i = 0; i < new_size; i++) {
+    for (int i = 0; i < size; i++) {
       if (!tails[i].Equals(that.tails[i])) return false;
     }
     return true;

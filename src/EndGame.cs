@@ -93,15 +93,15 @@ public class EndGame : MonoBehaviour
 		foreach (EndGameStar star in stars) {
 			NGUITools.SetActive(star.gameObject, !timeover);
 		}
-		int dt = 0;
+		int star_count = 0;
 		for (int i=0; i<3; i++) {
 			if (timeover) continue;
-			// A star is earned when the clock's matching state is false; dt counts the earned
-			// stars, 0 to 3.
-			bool computation = !h.clock.stars.state[i];
-			if (computation) {
+			// A star is earned when the clock's matching state is false; star_count counts the
+			// earned stars, 0 to 3.
+			bool earned = !h.clock.stars.state[i];
+			if (earned) {
 				stars[i].MakeAppear(i);
-				dt = dt+1;
+				star_count = star_count+1;
 			} else {
 				stars[i].Invisible();
 			}
@@ -112,7 +112,7 @@ public class EndGame : MonoBehaviour
         {
             D.track("EndGame/TimeOver");
             // A time over earns no stars, so no coins are granted.
-            dt = 0;
+            star_count = 0;
 			title.text = Translate.Of("time_over", true);
 			int new_words = Stats.I.current_completed_words;
 			total_time.text = Extend_float.ShowTime(Stats.I.current_completed_time);
@@ -121,29 +121,29 @@ public class EndGame : MonoBehaviour
 			total_words.text = ""+new_words;
         }else {
         
-	        if (dt == 3)
+	        if (star_count == 3)
 	        {
             	D.track("EndGame/Win/3");
 				title.text = Translate.Of("good_job_3", true);
 	        }else
-	        if (dt == 2)
+	        if (star_count == 2)
 	        {
 	        	D.track("EndGame/Win/2");
 				title.text = Translate.Of("good_job_2", true);
 	        }else
-	        if (dt == 1)
+	        if (star_count == 1)
 	        {
 	        	D.track("EndGame/Win/1");
 				title.text = Translate.Of("good_job_1", true);
 	        }else
-	        if (dt == 0)
+	        if (star_count == 0)
 	        {
 	        	D.track("EndGame/Win/0");
 				title.text = Translate.Of("good_job_0", true);
 	        }
 	        else
 	        {
-	            D.Log("EndGame: unknown score "+dt);
+	            D.Log("EndGame: unknown score "+star_count);
 	        }
 		}
 
@@ -153,7 +153,7 @@ public class EndGame : MonoBehaviour
 			SuckLess.Get<Button>(next).text = Translate.Of("new_game", true);
 		} else {
 			Extend_AudioSource.P(Sounds.I.Applause);
-			Stats.I.CompletedWord(dt);
+			Stats.I.CompletedWord(star_count);
 			SuckLess.Get<Button>(next).text = Translate.Of("continue", true);
 		}
 
@@ -164,9 +164,8 @@ public class EndGame : MonoBehaviour
 
 		words_record.text = ""+m.accumulated_words.v;
 		stars_record.text = ""+m.accumulated_stars.v;
-		int gifts = dt;
         // Coins equal difficulty plus one per star, e.g. 3 stars at difficulty 1 gives 6.
-        h.money.Add((Loader.difficulty+1) * gifts);
+        h.money.Add((Loader.difficulty+1) * star_count);
         money.text = ""+h.money.quantity.v;
 
         // The timer is paused so the round's time does not keep counting behind the popup.
